@@ -1,0 +1,73 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class PickupCollector : MonoBehaviour {
+
+	public Character owner;
+	
+	List<Weapon> availableWeapons = new List<Weapon>();
+
+	void Update()
+	{
+		if(owner.stats.isAlive && availableWeapons.Count > 0 && owner.isBalanced)
+		{
+			// Iterates backwards because weapons are removed from the list inside the loop.
+			for(int j = availableWeapons.Count - 1; j > - 1; j--)
+			{
+				if(owner.stats.controllerType == CharacterInput.InputType.INPUT)
+				{
+					availableWeapons[j].OnPlayerHovering(true);
+				}
+
+				for(int i = 0; i < 2; i++)
+				{
+					// Either fist that is grabbing and empty can take the weapon; the bounds check
+					// guards against removal by the first fist.
+					if(owner.fists[i].grab && false == owner.fists[i].hasGrab && j < availableWeapons.Count && availableWeapons[j] != null)
+					{
+						// Weapons already taken by someone else are dropped from the candidate
+						// list.
+						if(availableWeapons[j].isAttached)
+						{
+							availableWeapons.RemoveAt(j);
+						}
+						else
+						{
+							if(availableWeapons.Count > 0)
+							{
+								owner.PickupWeapon(i, availableWeapons[j]);
+								availableWeapons.RemoveAt(j);
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+
+	void OnTriggerEnter (Collider pickupObj) {
+		if(owner.stats.isAlive)
+		{
+			Weapon component = pickupObj.GetComponent<Weapon>();
+			if (component && !component.isAttached)
+			{
+				availableWeapons.Add(component);		  
+			}
+		}
+	}
+
+	void OnTriggerExit(Collider pickupObj) {
+		if(owner.stats.isAlive)
+		{
+			Weapon component = pickupObj.GetComponent<Weapon>();
+			if (component && !component.isAttached)
+			{
+				availableWeapons.Remove(component);
+				if(owner.stats.controllerType == CharacterInput.InputType.INPUT)
+				{
+					component.OnPlayerHovering(false);
+				}
+			}
+		}
+	}
+}
