@@ -1,0 +1,71 @@
+// Stand-in for the game engine (UnityEngine): renderers, mesh filters and meshes; nothing is drawn.
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		Material shared;
+
+		public Material sharedMaterial
+		{
+			get { return shared; }
+			set { shared = value; }
+		}
+
+		/// <summary>The renderer's own copy of its shared material, made on first get (null without one).</summary>
+		public Material material
+		{
+			get
+			{
+				if(shared != null && shared.owner != this)
+				{
+					shared = new Material(shared);
+					shared.owner = this;
+				}
+				return shared;
+			}
+			set { shared = value; }
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class SkinnedMeshRenderer : Renderer
+	{
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+
+		/// <summary>The same mesh as sharedMesh, made when there is none.</summary>
+		public Mesh mesh
+		{
+			get
+			{
+				if(sharedMesh == null)
+				{
+					sharedMesh = new Mesh();
+				}
+				return sharedMesh;
+			}
+			set { sharedMesh = value; }
+		}
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Vector3[] normals { get; set; } = new Vector3[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public int[] triangles { get; set; } = new int[0];
+		public int vertexCount { get { return vertices.Length; } }
+
+		public void RecalculateBounds()
+		{
+		}
+	}
+}
