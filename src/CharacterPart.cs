@@ -124,7 +124,7 @@ public class CharacterPart : MonoBehaviour {
 
 				// Punch statistics and stamina refill on knockout count only for human players
 				// hitting CPU fighters.
-				if(cp.owner.stats.controllerType == CharacterInput.InputType.CPU && owner.stats.controllerType == CharacterInput.InputType.INPUT)
+				if(cp.owner.stats.controllerType == CharacterInput.InputType.CPU && owner.stats.controllerType == CharacterInput.InputType.Human)
 				{
 					StatisticsManager.OnPlayerPunchLanded(owner.stats.playerIndex);
 					owner.stats.OnPunchLanded();
@@ -134,7 +134,7 @@ public class CharacterPart : MonoBehaviour {
 				{
 					GameManager.instance.OnKnockout(owner, cp.owner);
 
-					if(cp.owner.stats.controllerType == CharacterInput.InputType.CPU && owner.stats.controllerType == CharacterInput.InputType.INPUT)
+					if(cp.owner.stats.controllerType == CharacterInput.InputType.CPU && owner.stats.controllerType == CharacterInput.InputType.Human)
 					{
 						owner.stats.RefillStamina();
 					}

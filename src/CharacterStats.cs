@@ -70,7 +70,7 @@ public class CharacterStats : MonoBehaviour {
 		{
 			// Only human players keep combos and regain health, and only while at least half
 			// stamina and within punchToRegenerateTime of a landed punch.
-			if(controllerType == CharacterInput.InputType.INPUT)
+			if(controllerType == CharacterInput.InputType.Human)
 			{
 				comboMultiplier = Mathf.MoveTowards(comboMultiplier, 1, Time.deltaTime * comboDrain);
 				if(clampedStamina >= 0.5f)
@@ -124,7 +124,7 @@ public class CharacterStats : MonoBehaviour {
 
 	public void OnHitDelivered()
 	{
-		if(controllerType == CharacterInput.InputType.INPUT)
+		if(controllerType == CharacterInput.InputType.Human)
 		{
 			comboMultiplier += comboBonus;
 		}

@@ -14,7 +14,7 @@ public class PickupCollector : MonoBehaviour {
 			// Iterates backwards because weapons are removed from the list inside the loop.
 			for(int j = availableWeapons.Count - 1; j > - 1; j--)
 			{
-				if(owner.stats.controllerType == CharacterInput.InputType.INPUT)
+				if(owner.stats.controllerType == CharacterInput.InputType.Human)
 				{
 					availableWeapons[j].OnPlayerHovering(true);
 				}
@@ -63,7 +63,7 @@ public class PickupCollector : MonoBehaviour {
 			if (component && !component.isAttached)
 			{
 				availableWeapons.Remove(component);
-				if(owner.stats.controllerType == CharacterInput.InputType.INPUT)
+				if(owner.stats.controllerType == CharacterInput.InputType.Human)
 				{
 					component.OnPlayerHovering(false);
 				}
