@@ -118,6 +118,10 @@ public class AICharacter : CharacterInput
 									SetStance(AIStance.Flee, 2f);
 								}
 							}
+							else if(Random.Range(0, 100) > 90)
+							{
+								SetStance(AIStance.Attack);
+							}
 							targetPos = attackTarget.head.position + Random.insideUnitSphere * 8f;
 							delta = targetPos - character.head.position;
 							moveDirection.x = delta.x + obstacleAvoidDirection.x;

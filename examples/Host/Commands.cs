@@ -107,11 +107,12 @@ public static class Commands
 		return t ? t.text : null;
 	}
 
-	/// <summary>Not inside a closed ribbon group or ribbon.</summary>
+	/// <summary>Not inside a closed ribbon group or ribbon, nor slid off screen.</summary>
 	static bool Shown(Component c)
 	{
 		for (Transform t = c.transform; t; t = t.parent)
 		{
+			if (Mathf.Abs(t.localPosition.x) >= 1000) return false;
 			MenuRibbonGroup g = t.GetComponent<MenuRibbonGroup>();
 			MenuRibbon r = t.GetComponent<MenuRibbon>();
 			if (g && g.state == MenuRibbon.RibbonState.Closed || r && r.state == MenuRibbon.RibbonState.Closed) return false;
@@ -167,7 +168,7 @@ public static class Commands
 			string held = string.Join(", ", new[] { c.leftHandWeapon, c.rightHandWeapon }.Where(h => h).Select(h => h.name));
 			o.WriteLine("fighter " + c.name + " input " + (input ? input.inputType.ToString() : "none") + " player " + c.stats.playerIndex
 				+ " health " + F(c.stats.health) + " stamina " + F(c.stats.clampedStamina) + (c.stats.isAlive ? " alive" : " down")
-				+ (c.isBalanced ? " balanced" : " unbalanced") + " hip " + V(c.hip.position) + (held != "" ? " holding " + held : "") + Outfit(c));
+				+ (c.isBalanced ? " balanced" : " unbalanced") + (c.targetMarker && c.targetMarker.enabled ? " targeted" : "") + " hip " + V(c.hip.position) + (held != "" ? " holding " + held : "") + Outfit(c));
 		}
 		foreach (Weapon w in Visible<Weapon>())
 		{

@@ -113,6 +113,8 @@ public static class Prefabs
 		pickup.radius = 0.8f;
 		pickup.isTrigger = true;
 		pickup.gameObject.AddComponent<PickupCollector>().owner = c;
+		c.targetMarker = Add<MeshRenderer>("Target Marker", hip.transform, new Vector3(0, -0.75f, 0));
+		c.targetMarker.sharedMaterial = indicator;
 		CharacterPart head = Part("Head", root.transform, new Vector3(0, 1.6f, 0), 0.2f, 1f);
 		Face face = head.gameObject.AddComponent<Face>();
 		face.mouth = Go("Mouth", head.transform, new Vector3(0, -0.08f, 0.18f)).transform;
@@ -183,7 +185,7 @@ public static class Prefabs
 	internal static GameObject WeaponProp(string name, Transform parent, Vector3 pos)
 	{
 		GameObject g = Go(name, parent, pos);
-		g.AddComponent<Rigidbody>();
+		g.AddComponent<Rigidbody>().drag = 2f;
 		g.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.15f, 0.15f);
 		g.AddComponent<MeshRenderer>().sharedMaterial = propMaterial;
 		g.AddComponent<Weaponizer>();

@@ -57,10 +57,10 @@ public static class Scenes
 		return g;
 	}
 
-	static MenuRibbon Ribbon(string name, MenuRibbonGroup group)
+	static MenuRibbon Ribbon(string name, MenuRibbonGroup group, bool open = true)
 	{
 		MenuRibbon r = Ui<MenuRibbon>(name, group.transform);
-		r.state = MenuRibbon.RibbonState.Opened;
+		r.state = open ? MenuRibbon.RibbonState.Opened : MenuRibbon.RibbonState.Closed;
 		return r;
 	}
 
@@ -193,11 +193,13 @@ public static class Scenes
 		Btn("Quit Match", r, hud.ExitToMenu);
 
 		hud.gameOverMenu = Group("Game Over Menu", h, false);
-		MenuRibbon results = Ribbon("Results Ribbon", hud.gameOverMenu);
+		MenuRibbon results = Ribbon("Results Ribbon", hud.gameOverMenu, false);
 		r = results.transform;
-		hud.gameOverDefaultButton = Btn("Retry", r, hud.Retry);
-		Btn("Menu", r, hud.ExitToMenu);
-		hud.everyplayRibbon = Ui<RectTransform>("Replay Ribbon", r).gameObject;
+		Transform g = hud.gameOverMenu.transform;
+		hud.gameOverDefaultButton = Btn("Results", g, results.Show);
+		Btn("Retry", g, hud.Retry);
+		Btn("Menu", g, hud.ExitToMenu);
+		hud.everyplayRibbon = Ui<RectTransform>("Replay Ribbon", g).gameObject;
 		Btn("Share", hud.everyplayRibbon.transform, hud.ShareReplay);
 		Btn("Watch", hud.everyplayRibbon.transform, hud.WatchReplay);
 		hud.everyplayRibbon.SetActive(false);
