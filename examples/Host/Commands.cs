@@ -145,6 +145,7 @@ public static class Commands
 		int s = Application.loadedLevel;
 		o.WriteLine("scene " + (Application.loadedLevelName ?? s.ToString()) + ", time scale " + F(Time.timeScale)
 			+ ", quality " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
+		if (Level.Current) o.WriteLine("level " + Level.Current.friendlyName);
 		GameObject sel = EventSystem.current.currentSelectedGameObject;
 		if (sel) o.WriteLine("selected " + sel.name);
 		foreach (Button b in Visible<Button>())

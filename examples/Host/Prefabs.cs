@@ -143,7 +143,7 @@ public static class Prefabs
 		return p;
 	}
 
-	/// <summary>A 16 x 16 floor walled in (thick), a crate, a bat to pick up and a push zone in a corner.</summary>
+	/// <summary>A 16 x 16 floor walled in (thick and high: hard hits fling parts at 12 m/s), a crate, a bat to pick up and a push zone in a corner.</summary>
 	static Level LevelPrefab(string name, Color color, int unlockLevel, float gravity)
 	{
 		Level l = Add<Level>(name, null, Vector3.zero);
@@ -158,10 +158,10 @@ public static class Prefabs
 		Transform t = l.transform;
 		// Thick, as the stand-in's physics has no continuous collision and hard hits move a part metres a step.
 		Block("Floor", t, new Vector3(0, -5f, 0), new Vector3(24, 10, 24));
-		Block("North Wall", t, new Vector3(0, 2f, 10f), new Vector3(24, 4, 4));
-		Block("South Wall", t, new Vector3(0, 2f, -10f), new Vector3(24, 4, 4));
-		Block("East Wall", t, new Vector3(10f, 2f, 0), new Vector3(4, 4, 16));
-		Block("West Wall", t, new Vector3(-10f, 2f, 0), new Vector3(4, 4, 16));
+		Block("North Wall", t, new Vector3(0, 10f, 10f), new Vector3(24, 20, 4));
+		Block("South Wall", t, new Vector3(0, 10f, -10f), new Vector3(24, 20, 4));
+		Block("East Wall", t, new Vector3(10f, 10f, 0), new Vector3(4, 20, 16));
+		Block("West Wall", t, new Vector3(-10f, 10f, 0), new Vector3(4, 20, 16));
 		GameObject crate = Go("Crate", t, new Vector3(-6.5f, 0.5f, 6.5f));
 		crate.AddComponent<BoxCollider>();
 		crate.AddComponent<MeshRenderer>().sharedMaterial = propMaterial;
