@@ -118,7 +118,7 @@ public class AICharacter : CharacterInput
 									SetStance(AIStance.Flee, 2f);
 								}
 							}
-							else if(Random.Range(0, 100) > 90)
+							else if(Random.Range(0, 100) > 95)
 							{
 								SetStance(AIStance.Attack);
 							}

@@ -167,7 +167,7 @@ public static class Prefabs
 		crate.AddComponent<MeshRenderer>().sharedMaterial = propMaterial;
 		crate.AddComponent<LevelProp>();
 		WeaponProp("Bat", t, new Vector3(6f, 0.1f, 6f));
-		Zone("Push Zone", t, new Vector3(5.5f, 1f, -5.5f), Forcefield.ForceType.Push, 0.1f);
+		Zone("Push Zone", t, new Vector3(5.5f, 1f, -5.5f), Forcefield.ForceType.Push, 0.02f);
 		return l;
 	}
 
@@ -196,7 +196,6 @@ public static class Prefabs
 	internal static Forcefield Zone(string name, Transform parent, Vector3 pos, Forcefield.ForceType type, float magnitude)
 	{
 		Forcefield f = Add<Forcefield>(name, parent, pos);
-		f.transform.rotation = Quaternion.Euler(0, -90, 0);
 		f.forceType = type;
 		f.forceMagnitude = magnitude;
 		BoxCollider b = f.gameObject.AddComponent<BoxCollider>();

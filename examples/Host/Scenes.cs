@@ -158,7 +158,7 @@ public static class Scenes
 		if (!sandbox) return;
 		WeaponProp("Stick", null, new Vector3(-1, 0.1f, -2));
 		WeaponProp("Pipe", null, new Vector3(1, 0.1f, -2));
-		Zone("Wind Zone", null, new Vector3(-5.5f, 1f, -5.5f), Forcefield.ForceType.Force, 15f);
+		Zone("Wind Zone", null, new Vector3(-5.5f, 1f, -5.5f), Forcefield.ForceType.Force, 5f);
 		GameObject c = Go("Chicken", null, new Vector3(5, 0.2f, 0));
 		c.AddComponent<Rigidbody>();
 		c.AddComponent<SphereCollider>().radius = 0.2f;
