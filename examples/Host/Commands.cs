@@ -47,7 +47,7 @@ public static class Commands
 				Button b = FindButton(rest);
 				if (!b)
 				{
-					output.WriteLine("no active button " + rest);
+					output.WriteLine("no button " + rest + " shown");
 					return true;
 				}
 				b.Select();
@@ -94,10 +94,10 @@ public static class Commands
 		return float.TryParse(s, NumberStyles.Float, inv, out value);
 	}
 
-	/// <summary>The active Button of that name, else one whose label reads it (list entries share a name).</summary>
+	/// <summary>The shown Button of that name, else one whose label reads it (list entries share a name).</summary>
 	static Button FindButton(string name)
 	{
-		Button[] all = Object.FindObjectsOfType<Button>();
+		Button[] all = Object.FindObjectsOfType<Button>().Where(b => Shown(b)).ToArray();
 		return all.FirstOrDefault(b => b.name == name) ?? all.FirstOrDefault(b => Label(b) == name);
 	}
 
