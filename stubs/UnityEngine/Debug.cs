@@ -4,10 +4,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { System.Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { System.Console.Out.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { System.Console.Out.WriteLine("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color)) { }
-		public static void DrawRay(Vector3 start, Vector3 direction, Color color = default(Color)) { }
 	}
 
 	public static class Gizmos

@@ -39,20 +39,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		/// <summary>The same mesh as sharedMesh, made when there is none.</summary>
-		public Mesh mesh
-		{
-			get
-			{
-				if(sharedMesh == null)
-				{
-					sharedMesh = new Mesh();
-				}
-				return sharedMesh;
-			}
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class Mesh : Object
@@ -62,7 +48,6 @@ namespace UnityEngine
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
-		public int vertexCount { get { return vertices.Length; } }
 
 		public void RecalculateBounds()
 		{

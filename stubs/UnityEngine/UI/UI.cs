@@ -29,8 +29,7 @@ namespace UnityEngine.UI
 
 	public struct ColorBlock
 	{
-		public Color normalColor, highlightedColor, pressedColor, disabledColor;
-		public float colorMultiplier, fadeDuration;
+		public Color normalColor;
 	}
 
 	public struct Navigation
@@ -43,17 +42,8 @@ namespace UnityEngine.UI
 
 	public class Selectable : MonoBehaviour
 	{
-		public bool interactable = true;
 		public Navigation navigation = new Navigation { mode = Navigation.Mode.Automatic };
-		public ColorBlock colors = new ColorBlock
-		{
-			normalColor = Color.white,
-			highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-			pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
-			disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f),
-			colorMultiplier = 1f,
-			fadeDuration = 0.1f
-		};
+		public ColorBlock colors = new ColorBlock { normalColor = Color.white };
 
 		/// <summary>Makes this object the EventSystem's current selection.</summary>
 		public void Select()
