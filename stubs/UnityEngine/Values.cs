@@ -34,12 +34,11 @@ namespace UnityEngine
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public void Normalize() { this = normalized; }
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
-		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float SqrMagnitude(Vector3 a) => a.sqrMagnitude;
+		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-		public static Vector3 ClampMagnitude(Vector3 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
 		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta)
 		{
 			Vector3 d = b - a;
@@ -83,17 +82,6 @@ namespace UnityEngine
 		public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float ex = (float)SysMath.Asin(Mathf.Clamp(2 * (w * x - y * z), -1f, 1f));
-				float ey = Mathf.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-				float ez = Mathf.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
-				return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360), Mathf.Repeat(ey * Mathf.Rad2Deg, 360), Mathf.Repeat(ez * Mathf.Rad2Deg, 360));
-			}
-		}
-
 		/// <summary>With the world's up as up (no roll).</summary>
 		public static Quaternion LookRotation(Vector3 forward)
 		{
@@ -130,14 +118,7 @@ namespace UnityEngine
 		public static Color yellow => new Color(1, 0.92f, 0.016f);
 		public static Color magenta => new Color(1, 0, 1);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-		public static Color grey => gray;
-		public static Color clear => new Color(0, 0, 0, 0);
 		public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
 		public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
 		public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
 		public static bool operator ==(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
@@ -183,9 +164,6 @@ namespace UnityEngine
 		public static float Cos(float v) => (float)SysMath.Cos(v);
 		public static float Atan2(float y, float x) => (float)SysMath.Atan2(y, x);
 		public static float Floor(float v) => (float)SysMath.Floor(v);
-		public static int FloorToInt(float v) => (int)SysMath.Floor(v);
-		public static int RoundToInt(float v) => (int)SysMath.Round(v);
-		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1e-6f);
 	}
 
 	/// <summary>Seeded, so runs repeat.</summary>
