@@ -15,13 +15,10 @@ public class AudioManager : MonoBehaviour {
 
 	void Awake()
 	{
-		if(instance){
-			Destroy(this.gameObject);
-			return;
+		if(!instance)
+		{
+			instance = this;
 		}
-
-		DontDestroyOnLoad(this.gameObject);
-		instance = this;
 	}
 
 	/// <summary>

@@ -15,14 +15,10 @@ public class LevelManager : MonoBehaviour
 
 	void Awake()
 	{
-		if(instance)
+		if(!instance)
 		{
-			Destroy(this.gameObject);
-			return;
+			instance = this;
 		}
-
-		DontDestroyOnLoad(this.gameObject);
-		instance = this;
 	}
 
 	void Start()

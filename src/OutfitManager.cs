@@ -24,14 +24,10 @@ public class OutfitManager : MonoBehaviour
 
 	void Awake()
 	{
-		if(instance)
+		if(!instance)
 		{
-			Destroy(this.gameObject);
-			return;
+			instance = this;
 		}
-
-		DontDestroyOnLoad(this.gameObject);
-		instance = this;
 	}
 
 	public OutfitPartInfo GetHat(int index)

@@ -14,14 +14,10 @@ public class StatisticsManager : MonoBehaviour
 
 	void Awake()
 	{
-		if(instance)
+		if(!instance)
 		{
-			Destroy(this.gameObject);
-			return;
+			instance = this;
 		}
-
-		DontDestroyOnLoad(this.gameObject);
-		instance = this;
 	}
 
 	void Start()
