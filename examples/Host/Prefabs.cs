@@ -18,8 +18,8 @@ public static class Prefabs
 
 	internal static void Build()
 	{
-		propMaterial = Mat("Lanrato/Lightmapped Prop", Color.gray, 16);
-		highlight = Mat("Lanrato/Highlight", Color.yellow, 4);
+		propMaterial = Mat("Placeholder/Prop", Color.gray, 16);
+		highlight = Mat("Placeholder/Highlight", Color.yellow, 4);
 		indicator = Mat("Unlit/Transparent", Color.white, 4);
 		fighter = Engine.Asset(Fighter);
 		levels = new[]
@@ -150,7 +150,7 @@ public static class Prefabs
 		l.friendlyName = name;
 		l.unlockLevel = unlockLevel;
 		l.gravityMultiplier = gravity;
-		l.baseMaterial = Mat("Lanrato/Lightmapped", color, 64);
+		l.baseMaterial = Mat("Placeholder/Level", color, 64);
 		l.baseMaterial.SetFloat("_Fog", 0.02f);
 		l.baseMaterial.SetColor("_FogColor", color);
 		l.baseMaterial.SetVector("_LightDir", new Vector4(0.3f, -1f, 0.2f, 0));
@@ -212,7 +212,7 @@ public static class Prefabs
 		p.unlockLevel = unlockLevel;
 		p.offset = offset;
 		p.gameObject.AddComponent<MeshFilter>();
-		p.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat("Lanrato/Lightmapped Prop", Color.black, 4);
+		p.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat("Placeholder/Prop", Color.black, 4);
 		return p;
 	}
 
