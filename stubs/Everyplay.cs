@@ -6,7 +6,6 @@ public static class Everyplay
 	static bool recording, paused, hasRecording;
 
 	public static bool IsReadyForRecording() { return true; }
-	public static bool IsRecording() { return recording; }
 
 	public static void StartRecording()
 	{

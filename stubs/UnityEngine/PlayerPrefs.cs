@@ -7,33 +7,19 @@ using System.Text;
 namespace UnityEngine
 {
 	/// <summary>
-	/// File format: one key a line, "i|f|s TAB key TAB value", with backslash, tab and newline escaped.
+	/// File format: one "key TAB value" a line. Only integers, as the game saves nothing else.
 	/// </summary>
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		static readonly Dictionary<string, int> values = new Dictionary<string, int>();
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
-			object v;
-			return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object v;
-			return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			object v;
-			return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+			int v;
+			return values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static void SetString(string key, string value) { values[key] = value; }
 		public static void DeleteAll() { values.Clear(); }
 
 		public static void Save()
@@ -44,11 +30,9 @@ namespace UnityEngine
 			}
 
 			StringBuilder text = new StringBuilder();
-			foreach(KeyValuePair<string, object> pair in values)
+			foreach(KeyValuePair<string, int> pair in values)
 			{
-				string tag = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-				string value = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture) : pair.Value.ToString();
-				text.Append(tag).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
+				text.Append(pair.Key).Append('\t').Append(pair.Value.ToString(CultureInfo.InvariantCulture)).Append('\n');
 			}
 			File.WriteAllText(Engine.prefsFile, text.ToString());
 		}
@@ -64,46 +48,11 @@ namespace UnityEngine
 			foreach(string line in File.ReadAllLines(path))
 			{
 				string[] parts = line.Split('\t');
-				if(parts.Length != 3)
+				if(parts.Length == 2)
 				{
-					continue;
-				}
-
-				string key = Unescape(parts[1]), value = Unescape(parts[2]);
-				if(parts[0] == "i")
-				{
-					values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-				}
-				else if(parts[0] == "f")
-				{
-					values[key] = float.Parse(value, CultureInfo.InvariantCulture);
-				}
-				else
-				{
-					values[key] = value;
+					values[parts[0]] = int.Parse(parts[1], CultureInfo.InvariantCulture);
 				}
 			}
-		}
-
-		static string Escape(string s)
-		{
-			return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
-		static string Unescape(string s)
-		{
-			StringBuilder b = new StringBuilder();
-			for(int i = 0; i < s.Length; i++)
-			{
-				char c = s[i];
-				if(c == '\\' && i + 1 < s.Length)
-				{
-					c = s[++i];
-					c = c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c;
-				}
-				b.Append(c);
-			}
-			return b.ToString();
 		}
 	}
 }
