@@ -76,9 +76,9 @@ public class OutfitManager : MonoBehaviour
 			case OutfitPartType.Skin:
 				return skins[index];
 			case OutfitPartType.Upper:
-				return shirts[index];
+				return GetShirt(index);
 			default:
-				return pants[index];
+				return GetPants(index);
 		}
 	}
 
