@@ -35,11 +35,11 @@ public class KeyboardInput : CharacterInput {
 		att_0 = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Left");
 		att_1 = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Right");
 		// Punches fire on the rising edge of an axis; left needs over 0.33, right over 0.1.
-		if(attackAxes[0] <= 0 && att_0 > 0 && att_0 > 0.33f)
+		if(attackAxes[0] <= 0.33f && att_0 > 0 && att_0 > 0.33f)
 		{
 			Attack(0, attackTargetPosition);
 		}
-		if(attackAxes[1] <= 0 && att_1 > 0.1f)
+		if(attackAxes[1] <= 0.1f && att_1 > 0.1f)
 		{
 			Attack(1, attackTargetPosition);
 		}

@@ -161,6 +161,8 @@ public class Jobs : G
 		Vector3 p = me.hip.position;
 		Do("axis Player 1 Vertical -1", "axis Player 1 Horizontal 1", "wait 0.5");
 		Assert.True(me.hip.position.z > p.z + 0.5f && me.hip.position.x < p.x - 0.5f);
+		Do("axis Player 1 Vertical 0", "axis Player 1 Horizontal 0", "axis Player 1 Attack Left 0.2", "wait 0.05", "axis Player 1 Attack Left 0.6", "wait 0.05");
+		Assert.True(me.fists[0].isPunching, "a left axis ramping past its threshold punches");
 	}
 
 	[Fact]
