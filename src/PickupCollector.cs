@@ -60,7 +60,7 @@ public class PickupCollector : MonoBehaviour {
 		if(owner.stats.isAlive)
 		{
 			Weapon component = pickupObj.GetComponent<Weapon>();
-			if (component && !component.isAttached)
+			if (component)
 			{
 				availableWeapons.Remove(component);
 				if(owner.stats.controllerType == CharacterInput.InputType.Human)

@@ -273,6 +273,15 @@ public class Jobs : G
 		Do("wait 0.6");
 		Assert.False(stick);
 		Assert.Null(me.rightHandWeapon);
+		Weapon pipe = Object.FindObjectsOfType<Weapon>().Single(w => w.name == "Pipe");
+		Do("axis Player 1 Attack Right 0");
+		WalkTo(me, pipe.transform.position);
+		Character cpu = Fighters(CPU)[0];
+		cpu.PickupWeapon(1, pipe);
+		Do("wait 0.1");
+		cpu.DetachWeapon(pipe);
+		Do("wait 0.1");
+		Assert.False(pipe.highlightObject.activeSelf, "a weapon taken out of reach is no longer hovered");
 	}
 
 	[Fact]
