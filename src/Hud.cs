@@ -97,6 +97,7 @@ public class Hud : MonoBehaviour {
 				}
 
 				fadeMask.color = new Color(0f, 0f, 0f, fadeValue);
+				fadeMask.gameObject.SetActive(fadeValue > 0.01f);
 				fadeValue = Mathf.Lerp(fadeValue, targetFadeValue, Time.unscaledDeltaTime * 2f);
 
 				gameTimer.text = gameManager.GetTimeLeftString();

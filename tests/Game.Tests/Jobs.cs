@@ -328,6 +328,8 @@ public class Jobs : G
 		Assert.StartsWith("scene LoadingScreen, time scale 0.00", Screen());
 		Assert.Equal(new[] { "group Pause Menu" }, Lines("group"));
 		Assert.Empty(Lines("bar"));
+		Image mask = Object.FindObjectOfType<Hud>().fadeMask;
+		Assert.True(mask.gameObject.activeInHierarchy && mask.color.a > 0.5f, "the pause dims the match");
 		Do("key Escape");
 		Assert.Equal(4, Lines("bar").Length);
 		Do("click Pause", "click Quit Match");
