@@ -29,7 +29,7 @@ public class PlayerIndicator : MonoBehaviour {
 		marker.AddVertex(new Vector3(0.75f, 0, -0.75f), Vector3.up, new Vector2(1,1), playerColors[playerIndex]);
 		marker.AddVertex(new Vector3(0.75f, 0, 0.75f), Vector3.up, new Vector2(0,1), playerColors[playerIndex]);
 		marker.AddVertex(new Vector3(-0.75f, 0, 0.75f), Vector3.up, new Vector2(0,0), playerColors[playerIndex]);
-		marker.AddTriangles(new int[] { 0, 1, 2, 0, 2, 3 });
+		marker.AddTriangles(new int[] { 0, 2, 1, 0, 3, 2 });
 		marker.EndEditMesh();
 	}
 	

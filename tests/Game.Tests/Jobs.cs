@@ -321,8 +321,13 @@ public class Jobs : G
 		Assert.Equal(h.Select(c => c.stats.health.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)), Lines("bar Player").Where(l => l.Contains("Health")).Select(l => l.Split(' ').Last()));
 		foreach (Character c in h)
 		{
-			Vector3 d = ((GameObject)Get(c.hip.GetComponent<PlayerIndicator>(), "markerObject")).transform.position - c.hip.position;
+			GameObject marker = (GameObject)Get(c.hip.GetComponent<PlayerIndicator>(), "markerObject");
+			Vector3 d = marker.transform.position - c.hip.position;
 			Assert.True(new Vector2(d.x, d.z).magnitude < 0.3f);
+			Mesh m = marker.GetComponent<MeshFilter>().sharedMesh;
+			int[] t = m.triangles;
+			for (int k = 0; k < t.Length; k += 3)
+				Assert.True(Vector3.Cross(m.vertices[t[k + 1]] - m.vertices[t[k]], m.vertices[t[k + 2]] - m.vertices[t[k]]).y > 0, "the marker faces a camera above");
 		}
 		Do("key Escape", "wait 1");
 		Assert.StartsWith("scene LoadingScreen, time scale 0.00", Screen());
