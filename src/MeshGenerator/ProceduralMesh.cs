@@ -175,7 +175,7 @@ namespace MeshGenerator{
 		private void MatchTexcoordsToTextureSize () {
 			if(material && material.mainTexture){
 				for (int i=0; i < vertexBuf.Count; i++) {
-					vertexBuf[i].texCoord = new Vector2(vertexBuf[i].texCoord.x/material.mainTexture.width, (1.0f - vertexBuf[i].texCoord.y)/material.mainTexture.height);		
+					vertexBuf[i].texCoord = new Vector2(vertexBuf[i].texCoord.x/material.mainTexture.width, 1.0f - vertexBuf[i].texCoord.y/material.mainTexture.height);		
 				}
 			}
 		}

@@ -136,7 +136,9 @@ public class Jobs : G
 		Assert.Equal("Moon", Level.Current.friendlyName);
 		Assert.Equal(-4.905f, Physics.gravity.y, 3);
 		Assert.Empty(Object.FindObjectsOfType<Cube>());
-		Assert.Equal(5 * 24, Level.Current.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+		Mesh merged = Level.Current.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(5 * 24, merged.vertices.Length);
+		Assert.All(merged.uv, uv => Assert.True(uv.y >= 0, "texture frames map inside the texture"));
 	}
 
 	[Fact]
