@@ -226,6 +226,8 @@ namespace MeshGenerator{
 				colors[i] = vertexBuf[i].color;
 			}
 			
+			// Cleared first, so the old triangles never index past a smaller new vertex array.
+			mesh.Clear();
 			mesh.vertices = vertices;
 			mesh.normals = normals;
 			mesh.uv = texcoords;

@@ -49,6 +49,14 @@ namespace UnityEngine
 		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
 
+		public void Clear()
+		{
+			vertices = normals = new Vector3[0];
+			uv = new Vector2[0];
+			colors = new Color[0];
+			triangles = new int[0];
+		}
+
 		public void RecalculateBounds()
 		{
 		}
