@@ -211,6 +211,7 @@ namespace MeshGenerator{
 			Vector3[] normals = new Vector3[vertexBuf.Count];
 			Vector2[] texcoords = new Vector2[vertexBuf.Count];
 			Color[] colors = new Color[vertexBuf.Count];
+			Vector4[] tangents = new Vector4[vertexBuf.Count];
 
 			float min_z = float.MinValue;
 			float min_x = float.MinValue;
@@ -224,6 +225,7 @@ namespace MeshGenerator{
 				normals[i] = vertexBuf[i].normal;
 				texcoords[i] = vertexBuf[i].texCoord;
 				colors[i] = vertexBuf[i].color;
+				tangents[i] = vertexBuf[i].tangent;
 			}
 			
 			// Cleared first, so the old triangles never index past a smaller new vertex array.
@@ -232,6 +234,7 @@ namespace MeshGenerator{
 			mesh.normals = normals;
 			mesh.uv = texcoords;
 			mesh.colors = colors;
+			mesh.tangents = tangents;
 			mesh.triangles = indexBuf.ToArray();
 			
 			mesh.RecalculateBounds();
