@@ -44,10 +44,11 @@ public class AICharacter : CharacterInput
 	{
 		for(;;)
 		{
-			// This yield still falls through to the rest of the loop in the same frame.
+			// A knocked-out fighter only waits for the next frame.
 			if(!character.stats.isAlive)
 			{
 				yield return null;
+				continue;
 			}
 			ResolveTarget();
 			if(attackTarget)
