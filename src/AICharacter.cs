@@ -102,9 +102,8 @@ public class AICharacter : CharacterInput
 							delta = character.head.position - attackTarget.head.position;
 							moveDirection.x = delta.x + obstacleAvoidDirection.x;
 							moveDirection.y = delta.z + obstacleAvoidDirection.z;
-							// Time.deltaTime here is one frame's delta, not thinkFrequency, so
-							// fleeTime falls far slower than real time.
-							fleeTime -= Time.deltaTime;
+							// One think tick takes thinkFrequency seconds.
+							fleeTime -= thinkFrequency;
 							if(fleeTime <= 0.0f || Random.Range(0, 100) > 95)
 							{
 								SetStance(AIStance.Neutral, 2f);
