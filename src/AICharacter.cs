@@ -212,7 +212,7 @@ public class AICharacter : CharacterInput
 				Vector3 rayDir = character.head.transform.forward;
 				rayDir.y = 0f;
 				Ray ray = new Ray(character.head.transform.position, rayDir);
-				Debug.DrawLine(ray.origin, ray.direction * 2f, Color.red);
+				Debug.DrawLine(ray.origin, ray.origin + ray.direction * 2f, Color.red);
 				RaycastHit hit;
 				if(Physics.Raycast(ray, out hit, 2f, levelMask))
 				{
