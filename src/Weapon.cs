@@ -39,7 +39,7 @@ public class Weapon : MonoBehaviour
 					// frame's physics and updates see the copy.
 					DestroyImmediate(c);
 				}
-				foreach(Joint j in r.GetComponents<Joint>())
+				foreach(Joint j in r.GetComponentsInChildren<Joint>())
 				{
 					DestroyImmediate(j);
 				}
