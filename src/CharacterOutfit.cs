@@ -91,6 +91,11 @@ public class CharacterOutfit : MonoBehaviour {
 			material.shader = Shader.Find("Lanrato/Lightmapped Character");
 		}
 
+		// The previous body texture is released before a new one takes its place.
+		if(texture)
+		{
+			Destroy(texture);
+		}
 		texture = new Texture2D(256, 256);
 
 		Texture2D shirt = null;
