@@ -55,7 +55,7 @@ public class CharacterOutfit : MonoBehaviour {
 		LateStart();
 	}
 
-	public void RandmoizeOutfit()
+	public void RandomizeOutfit()
 	{
 		OutfitManager.instance.GetRandomOutfit(out skinID, out headPieceID, out facePropID, out upperID, out lowerID);
 		UpdateTexture();

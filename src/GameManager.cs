@@ -96,7 +96,7 @@ public class GameManager : MonoBehaviour
 	{
 		Character c = Spawn(sp);
 		c.gameObject.AddComponent<AICharacter>();
-		c.GetComponent<CharacterOutfit>().RandmoizeOutfit();
+		c.GetComponent<CharacterOutfit>().RandomizeOutfit();
 	}
 
 	/// <summary>

@@ -51,7 +51,7 @@ public class GameServices : MonoBehaviour
 		Everyplay.PlayLastRecording();
 	}
 
-	public void SEtReplayMetadata(Dictionary<string, object> metadata)
+	public void SetReplayMetadata(Dictionary<string, object> metadata)
 	{
 		Everyplay.SetMetadata(metadata);
 	}

@@ -169,7 +169,7 @@ public class Hud : MonoBehaviour {
 					break;
 				}
 
-				GameServices.instance.SEtReplayMetadata(metadata);
+				GameServices.instance.SetReplayMetadata(metadata);
 				GameServices.instance.StopRecording();
 			}
 		}

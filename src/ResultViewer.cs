@@ -24,7 +24,7 @@ public class ResultViewer : MonoBehaviour {
 
 	private bool showLevelupLabel;
 
-	private bool isInitilaized;
+	private bool isInitialized;
 
 	// Use this for initialization
 	void Start () {
@@ -38,7 +38,7 @@ public class ResultViewer : MonoBehaviour {
 				showLevelupUI = true;
 			}
 
-			if (!isInitilaized) {
+			if (!isInitialized) {
 				Init();
 			}
 
@@ -55,11 +55,11 @@ public class ResultViewer : MonoBehaviour {
 	}
 
 	void Init() {
-		if (!isInitilaized) {
+		if (!isInitialized) {
 			labels[currentLabelIndex].text = StatisticsManager.instance.GetStatisticsInfo();
 		}
 
-		isInitilaized = true;
+		isInitialized = true;
 	}
 
 	void SwapLabels() {
