@@ -217,11 +217,11 @@ public class AICharacter : CharacterInput
 				if(Physics.Raycast(ray, out hit, 2f, levelMask))
 				{
 					obstaclePoint = hit.point;
-					float d = Random.Range(0, 100) > 50 ? -1 : 1;
+					float turnSide = Random.Range(0, 100) > 50 ? -1 : 1;
 					// Accumulates a push away from the hit point; Update decays it toward zero
 					// over time.
 					obstacleAvoidDirection += character.head.transform.position - hit.point;
-					character.externalTurnForce = d * 5f;
+					character.externalTurnForce = turnSide * 5f;
 				}
 			}
 			yield return new WaitForSeconds(0.05f);

@@ -135,13 +135,13 @@ public class CharacterInput : MonoBehaviour {
 			Vector3 velocity = Vector3.zero;
 			// Blocks against whichever of the attacker's fists moves fastest, aiming a little
 			// ahead along its velocity.
-			float mag = float.MinValue;
+			float fastestSpeedSqr = float.MinValue;
 			for(int i = 0; i < 2; i++)
 			{
-				float v = blockTarget.fists[i].velocity.sqrMagnitude;
-				if(v > mag)
+				float speedSqr = blockTarget.fists[i].velocity.sqrMagnitude;
+				if(speedSqr > fastestSpeedSqr)
 				{
-					mag = v;
+					fastestSpeedSqr = speedSqr;
 					worldPosition = blockTarget.fists[i].transform.position + blockTarget.fists[i].velocity * Time.deltaTime * 5f;
 					velocity = blockTarget.fists[i].velocity;
 				}

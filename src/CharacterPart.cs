@@ -190,10 +190,10 @@ public class CharacterPart : MonoBehaviour {
 		}
 		else if(kickOnCollision)
 		{
-			Rigidbody body = data.collider.GetComponent<Rigidbody>();
-			if(body)
+			Rigidbody otherBody = data.collider.GetComponent<Rigidbody>();
+			if(otherBody)
 			{
-				body.AddExplosionForce(kickForce, data.contacts[0].point, 1f);
+				otherBody.AddExplosionForce(kickForce, data.contacts[0].point, 1f);
 			}
 		}
 
@@ -278,9 +278,9 @@ public class CharacterPart : MonoBehaviour {
 
 	Vector3 accumulatedForce = Vector3.zero;
 
-	public void AddForce(Vector3 F)
+	public void AddForce(Vector3 force)
 	{
-		accumulatedForce += F;
+		accumulatedForce += force;
 	}
 
 	Vector3 ClampVec(Vector3 v, float min, float max)
@@ -307,13 +307,13 @@ public class CharacterPart : MonoBehaviour {
 
 	Vector3 currentForceFieldForce = Vector3.zero;
 
-	public void AddForceExt(object impulse)
+	public void AddForceExt(object force)
 	{
-		currentForceFieldForce += (Vector3)impulse;
+		currentForceFieldForce += (Vector3)force;
 	}
 	
-	public void RemoveForceExt(object impulse)
+	public void RemoveForceExt(object force)
 	{
-		currentForceFieldForce -= (Vector3)impulse;
+		currentForceFieldForce -= (Vector3)force;
 	}
 }

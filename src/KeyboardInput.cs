@@ -7,18 +7,18 @@ using System.Collections;
 /// </summary>
 public class KeyboardInput : CharacterInput {
 	public int playerIndex = 0;
-	float[] attackAxes;
-	float att_0;
-	float att_1;
+	float[] lastAttackAxes;
+	float attackLeft;
+	float attackRight;
 	float jump = 0f;
-	float _jump = 0f;
-	float _block = 0f;
+	float lastJump = 0f;
+	float lastBlock = 0f;
 	
 	protected override void Start ()
 	{
 		inputType = InputType.Human;
 		base.Start();
-		attackAxes = new float[2];
+		lastAttackAxes = new float[2];
 		moveDirection = Vector2.zero;
 		attackHoldTimer = new float[2];
 		StartCoroutine(TickTargetResolve());
@@ -32,25 +32,25 @@ public class KeyboardInput : CharacterInput {
 		moveDirection.x = -Input.GetAxis("Player " + (playerIndex + 1) + " Horizontal");
 		moveDirection.y = -Input.GetAxis("Player " + (playerIndex + 1) + " Vertical");
 		jump = Input.GetAxis("Player " + (playerIndex + 1) + " Jump");
-		att_0 = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Left");
-		att_1 = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Right");
+		attackLeft = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Left");
+		attackRight = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Right");
 		// Punches fire on the rising edge of an axis; left needs over 0.33, right over 0.1.
-		if(attackAxes[0] <= 0.33f && att_0 > 0 && att_0 > 0.33f)
+		if(lastAttackAxes[0] <= 0.33f && attackLeft > 0 && attackLeft > 0.33f)
 		{
 			Attack(0, attackTargetPosition);
 		}
-		if(attackAxes[1] <= 0.1f && att_1 > 0.1f)
+		if(lastAttackAxes[1] <= 0.1f && attackRight > 0.1f)
 		{
 			Attack(1, attackTargetPosition);
 		}
 		// Jump also fires only when the axis rises from zero or below.
-		if(_jump <= 0 && jump > 0) Jump();
-		_jump = jump;
-		attackAxes[0] = att_0;
-		attackAxes[1] = att_1;
+		if(lastJump <= 0 && jump > 0) Jump();
+		lastJump = jump;
+		lastAttackAxes[0] = attackLeft;
+		lastAttackAxes[1] = attackRight;
 		// Hold time grows while an attack axis stays over 0.1 and resets when released, driving
 		// grabs in base.Update.
-		if(att_0 > 0.1f)
+		if(attackLeft > 0.1f)
 		{
 			attackHoldTimer[0] += Time.deltaTime;
 		}
@@ -58,7 +58,7 @@ public class KeyboardInput : CharacterInput {
 		{
 			attackHoldTimer[0] = 0f;
 		}
-		if(att_1 > 0.1f)
+		if(attackRight > 0.1f)
 		{
 			attackHoldTimer[1] += Time.deltaTime;
 		}

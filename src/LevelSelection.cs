@@ -55,12 +55,12 @@ public class LevelSelection : MonoBehaviour {
 
 		for (int i = 0; i < buttons.Length; i++) {
 			Navigation n = buttons[i].navigation;
-			int i1 = (i+1) % buttons.Length;
-			int i2 = ((i-1) < 0 ? (buttons.Length-1) : (i-1));
+			int next = (i+1) % buttons.Length;
+			int previous = ((i-1) < 0 ? (buttons.Length-1) : (i-1));
 
 			n.mode = Navigation.Mode.Explicit;
-			n.selectOnDown = buttons[i1];
-			n.selectOnUp = buttons[i2];
+			n.selectOnDown = buttons[next];
+			n.selectOnUp = buttons[previous];
 
 			buttons[i].navigation = n;
 		}

@@ -58,20 +58,20 @@ public class OnScreenJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	/// direction points opposite to the drag.
 	/// </summary>
 	private void UpdateDirection(PointerEventData data) {
-		Vector3 dl = Vector3.zero;
+		Vector3 offset = Vector3.zero;
 
-		int x = (int)(data.position.x - origin.x);
-		x = Mathf.Clamp(x, -radius, radius);
-		dl.x = x;
+		int pixels = (int)(data.position.x - origin.x);
+		pixels = Mathf.Clamp(pixels, -radius, radius);
+		offset.x = pixels;
 
-		x = (int)(data.position.y - origin.y);
-		x = Mathf.Clamp(x, -radius, radius);
-		dl.y = x;
+		pixels = (int)(data.position.y - origin.y);
+		pixels = Mathf.Clamp(pixels, -radius, radius);
+		offset.y = pixels;
 
-		dl = dl.normalized * radius;
+		offset = offset.normalized * radius;
 
-		direction = Clamp01(new Vector2(-dl.x, -dl.y));
+		direction = Clamp01(new Vector2(-offset.x, -offset.y));
 
-		foreground.transform.position = new Vector3(origin.x + dl.x, origin.y + dl.y, origin.z + dl.z);
+		foreground.transform.position = new Vector3(origin.x + offset.x, origin.y + offset.y, origin.z + offset.z);
 	}
 }

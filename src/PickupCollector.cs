@@ -48,10 +48,10 @@ public class PickupCollector : MonoBehaviour {
 	void OnTriggerEnter (Collider pickupObj) {
 		if(owner.stats.isAlive)
 		{
-			Weapon component = pickupObj.GetComponent<Weapon>();
-			if (component && !component.isAttached)
+			Weapon weapon = pickupObj.GetComponent<Weapon>();
+			if (weapon && !weapon.isAttached)
 			{
-				availableWeapons.Add(component);		  
+				availableWeapons.Add(weapon);		  
 			}
 		}
 	}
@@ -59,13 +59,13 @@ public class PickupCollector : MonoBehaviour {
 	void OnTriggerExit(Collider pickupObj) {
 		if(owner.stats.isAlive)
 		{
-			Weapon component = pickupObj.GetComponent<Weapon>();
-			if (component)
+			Weapon weapon = pickupObj.GetComponent<Weapon>();
+			if (weapon)
 			{
-				availableWeapons.Remove(component);
+				availableWeapons.Remove(weapon);
 				if(owner.stats.controllerType == CharacterInput.InputType.Human)
 				{
-					component.OnPlayerHovering(false);
+					weapon.OnPlayerHovering(false);
 				}
 			}
 		}

@@ -27,37 +27,37 @@ public class Weapon : MonoBehaviour
 			// The highlight is built from copies of every child Renderer; the copies lose
 			// colliders, joints, bodies and game scripts so they only draw and never take part in
 			// physics or gameplay.
-			Renderer[] meshes = GetComponentsInChildren<Renderer>();
-			for(int i = 0; i < meshes.Length; i++)
+			Renderer[] renderers = GetComponentsInChildren<Renderer>();
+			for(int i = 0; i < renderers.Length; i++)
 			{
-				Renderer r = Instantiate(meshes[i]) as Renderer;
-				r.transform.parent = highlightObject.transform;
-				r.material = GameServices.instance.weaponPickupHighlightMaterial;
-				foreach(Collider c in r.GetComponentsInChildren<Collider>())
+				Renderer copy = Instantiate(renderers[i]) as Renderer;
+				copy.transform.parent = highlightObject.transform;
+				copy.material = GameServices.instance.weaponPickupHighlightMaterial;
+				foreach(Collider c in copy.GetComponentsInChildren<Collider>())
 				{
 					// DestroyImmediate is used so the stripped components are gone before this
 					// frame's physics and updates see the copy.
 					DestroyImmediate(c);
 				}
-				foreach(Joint j in r.GetComponentsInChildren<Joint>())
+				foreach(Joint j in copy.GetComponentsInChildren<Joint>())
 				{
 					DestroyImmediate(j);
 				}
-				foreach(Rigidbody rb in r.GetComponentsInChildren<Rigidbody>())
+				foreach(Rigidbody rb in copy.GetComponentsInChildren<Rigidbody>())
 				{
 					DestroyImmediate(rb);
 				}
-				if(r.GetComponent<Weapon>())
+				if(copy.GetComponent<Weapon>())
 				{
-					DestroyImmediate(r.GetComponent<Weapon>());
+					DestroyImmediate(copy.GetComponent<Weapon>());
 				}
-				if(r.GetComponent<Weaponizer>())
+				if(copy.GetComponent<Weaponizer>())
 				{
-					DestroyImmediate(r.GetComponent<Weaponizer>());
+					DestroyImmediate(copy.GetComponent<Weaponizer>());
 				}
-				if(r.GetComponent<LevelProp>())
+				if(copy.GetComponent<LevelProp>())
 				{
-					DestroyImmediate(r.GetComponent<LevelProp>());
+					DestroyImmediate(copy.GetComponent<LevelProp>());
 				}
 			}
 		}
