@@ -34,7 +34,7 @@ public class Hud : MonoBehaviour {
 
 	public GameObject everyplayRibbon;
 	private float timeToShow = 2f;
-	private bool isVisible;
+	private bool isGameOver;
 
 	void Awake () {
 		
@@ -111,7 +111,7 @@ public class Hud : MonoBehaviour {
 		StatisticsManager.instance.Save();
 		GameServices.instance.StopRecording();
 
-		if (isVisible) {
+		if (isGameOver) {
 			GameServices.instance.ShowAD();
 		}
 		Time.timeScale = 1f;
@@ -146,7 +146,7 @@ public class Hud : MonoBehaviour {
 	/// replay and stops recording, all exactly once.
 	/// </summary>
 	void UpdateVisibility() {
-		if (isVisible && timeToShow > 0f) {
+		if (isGameOver && timeToShow > 0f) {
 			timeToShow -= Time.unscaledDeltaTime;
 
 			if (timeToShow <= 0f) {
@@ -176,11 +176,11 @@ public class Hud : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sets isVisible, which blocks pausing and starts the delayed game-over menu.
+	/// Sets isGameOver, which blocks pausing and starts the delayed game-over menu.
 	/// </summary>
 	public void OnGameOver() {
 		StatisticsManager.OnGameEnded();
-		isVisible = true;
+		isGameOver = true;
 		for (int i = 0; i < playerStatusIndicators.Length; i++) {
 			if (playerStatusIndicators[i] != null) {
 				playerStatusIndicators[i].gameObject.SetActive(false);
@@ -204,7 +204,7 @@ public class Hud : MonoBehaviour {
 	/// Toggles between paused and running. Pausing is ignored once the game is over.
 	/// </summary>
 	public void PauseGame() {
-		if (isVisible) {
+		if (isGameOver) {
 			return;
 		}
 

@@ -28,7 +28,7 @@ public class TouchscreenInput : CharacterInput
 					handler.gameObject.SetActive(true);
 					handler.onPunchLeft += PunchLeft;
 					handler.onPunchRight += PunchRight;
-					handler.onDodge += Block;
+					handler.onBlock += Block;
 					handler.onJump += Jump;
 				}
 			}

@@ -12,7 +12,7 @@ public class TouchscreenInputHandler : MonoBehaviour {
 	public OnTouchscreenInputPunch onPunchLeft;
 	public OnTouchscreenInputPunch onPunchRight;
 	public OnTouchscreenInputPunch onJump;
-	public OnTouchscreenInputPunch onDodge;
+	public OnTouchscreenInputPunch onBlock;
 
 	public OnScreenJoystick joystick;
 
@@ -34,12 +34,9 @@ public class TouchscreenInputHandler : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// Block raises onDodge.
-	/// </summary>
 	public void Block() {
-		if (onDodge != null) {
-			onDodge();
+		if (onBlock != null) {
+			onBlock();
 		}
 	}
 }
