@@ -40,7 +40,7 @@ public class CharacterInput : MonoBehaviour {
 	{
 		character = GetComponent<Character>();
 		character.stats.input = this;
-		isValid = (bool)character;
+		isValid = character;
 		character.stats.controllerType = inputType;
 		moveDirection = Vector2.zero;
 		switch(inputType)

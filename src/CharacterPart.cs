@@ -103,7 +103,7 @@ public class CharacterPart : MonoBehaviour {
 
 				// Hit force is capped at maximumHitForce before the combo multiplier, so combos
 				// can push it past the cap.
-				cp.owner.RegisterHit(new HitData() {position = transform.position, force = (Mathf.Clamp(damageAmount * maximumHitForce, 0, maximumHitForce) * owner.stats.Combo)}, 2);
+				cp.owner.RegisterHit(new HitData() {position = transform.position, force = Mathf.Clamp(damageAmount * maximumHitForce, 0, maximumHitForce) * owner.stats.Combo}, 2);
 				cp.owner.AddImpulse(body.velocity * 15 * owner.stats.Combo);
 				
 				AudioManager.Play("Punch", transform.position, damageAmount * 0.75f, 0);
@@ -157,32 +157,30 @@ public class CharacterPart : MonoBehaviour {
 			lastHitTime = Time.time;
 			// Weapon damage is the weapon's speed times frame time, so a 10 m/s hit at 60 fps
 			// deals about 0.17.
-			float damageAmount = (weapon.GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
+			float damageAmount = weapon.GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime;
 			if(owner != weapon.owner)
 			{
-				owner.RegisterHit(new HitData() {position = weapon.forcePoint.position, force = (Mathf.Clamp(damageAmount * maximumHitForce, 0, maximumHitForce))}, 2);
+				owner.RegisterHit(new HitData() {position = weapon.forcePoint.position, force = Mathf.Clamp(damageAmount * maximumHitForce, 0, maximumHitForce)}, 2);
 
 				owner.AddImpulse(data.relativeVelocity * 3f);
 
+				// Loose, unheld weapons still shove the fighter but deal no damage.
+				if(weapon.isAttached)
 				{
-					// Loose, unheld weapons still shove the fighter but deal no damage.
-					if(weapon.isAttached)
+					AudioManager.Play("WeaponHit", transform.position, damageAmount, 0);
+
+					gardador.Pooling.PoolableObject hitEffect = gardador.Pooling.PoolingManager.Get("WeaponEffects");
+					
+					hitEffect.transform.position = data.contacts[0].point;
+					hitEffect.gameObject.SetActive(true);
+
+					if(owner.stats.TakeDamage(damageAmount))
 					{
-						AudioManager.Play("WeaponHit", transform.position, damageAmount, 0);
+						GameManager.instance.OnKnockout(weapon.owner, owner);
 
-						gardador.Pooling.PoolableObject hitEffect = gardador.Pooling.PoolingManager.Get("WeaponEffects");
-						
-						hitEffect.transform.position = data.contacts[0].point;
-						hitEffect.gameObject.SetActive(true);
-
-						if(owner.stats.TakeDamage((damageAmount)))
+						if(owner.stats.controllerType == CharacterInput.InputType.CPU)
 						{
-							GameManager.instance.OnKnockout(weapon.owner, owner);
-
-							if(owner.stats.controllerType == CharacterInput.InputType.CPU)
-							{
-								StatisticsManager.OnEnemyKnockedOutWithWeapon();
-							}
+							StatisticsManager.OnEnemyKnockedOutWithWeapon();
 						}
 					}
 				}

@@ -35,7 +35,7 @@ public class KeyboardInput : CharacterInput {
 		attackLeft = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Left");
 		attackRight = Input.GetAxis("Player " + (playerIndex + 1) + " Attack Right");
 		// Punches fire on the rising edge of an axis; left needs over 0.33, right over 0.1.
-		if(lastAttackAxes[0] <= 0.33f && attackLeft > 0 && attackLeft > 0.33f)
+		if(lastAttackAxes[0] <= 0.33f && attackLeft > 0.33f)
 		{
 			Attack(0, attackTargetPosition);
 		}

@@ -31,7 +31,7 @@ public class LevelMeshCombiner : MonoBehaviour {
 		
 		// Scales texcoords by the base texture width relative to referenceTextureSize, e.g. a 2048
 		// texture with reference 1024 doubles every texcoord.
-		float multiplier = (float)mergedMesh.material.mainTexture.width/(float)referenceTextureSize;
+		float multiplier = mergedMesh.material.mainTexture.width/referenceTextureSize;
 		
 		int vertexOffset = 0;
 		List<int> indices = new List<int>();

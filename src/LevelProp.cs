@@ -10,7 +10,6 @@ public class LevelProp : MonoBehaviour {
 		Material baseMat = Level.Current.baseMaterial;
 		
 		for(int i=0; i<renderers.Length; i++){
-			Material sharedMat = renderers[i].sharedMaterial;
 			MaterialUtility.CopyMaterialParameters(baseMat, renderers[i].sharedMaterial);
 		}
 	}

@@ -31,7 +31,7 @@ public class OnScreenJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	/// </summary>
 	private Vector2 Clamp01(Vector2 d) {
 		if (d.magnitude > 1f) {
-			return (d.normalized);
+			return d.normalized;
 		}
 
 		return d;

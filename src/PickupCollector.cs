@@ -12,7 +12,7 @@ public class PickupCollector : MonoBehaviour {
 		if(owner.stats.isAlive && availableWeapons.Count > 0 && owner.isBalanced)
 		{
 			// Iterates backwards because weapons are removed from the list inside the loop.
-			for(int j = availableWeapons.Count - 1; j > - 1; j--)
+			for(int j = availableWeapons.Count - 1; j > -1; j--)
 			{
 				if(owner.stats.controllerType == CharacterInput.InputType.Human)
 				{

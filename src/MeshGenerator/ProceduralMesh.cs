@@ -213,15 +213,10 @@ namespace MeshGenerator{
 			Color[] colors = new Color[vertexBuf.Count];
 			Vector4[] tangents = new Vector4[vertexBuf.Count];
 
-			float min_z = float.MinValue;
-			float min_x = float.MinValue;
-			
 			for(int i=0; i<vertexBuf.Count; i++) {
 				// The scale is applied here while the mesh is built, so vertexBuf keeps positions
 				// unscaled.
 				vertices[i] = MulV3(scale,vertexBuf[i].position);
-				min_z = Mathf.Max(min_z, vertices[i].z);
-				min_x = Mathf.Max(min_x, Mathf.Abs(vertices[i].x));
 				normals[i] = vertexBuf[i].normal;
 				texcoords[i] = vertexBuf[i].texCoord;
 				colors[i] = vertexBuf[i].color;
