@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 using static CharacterInput.InputType;
 
-/// <summary>One test a job of JOBS.md, driven as a player drives the host.</summary>
-public class Jobs : G
+/// <summary>One test for each thing a player does, driven as a player drives the host.</summary>
+public class Jobs : HostTest
 {
 	static Texture2D Body(Component c)
 	{
@@ -14,7 +14,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job01_SplashThenMenu()
+	public void SplashThenMenu()
 	{
 		Boot();
 		Text t = Object.FindObjectsOfType<Text>().Single(x => x.name == "Loading Text");
@@ -36,7 +36,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job02_MenuNavigationAndQuit()
+	public void MenuNavigationAndQuit()
 	{
 		Boot();
 		Do("wait 1.5", "click Options", "wait 1");
@@ -54,7 +54,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job03_LevelSelection()
+	public void ChoosingALevel()
 	{
 		Boot();
 		Do("wait 1.5", "click Options", "wait 0.2", "click Levels", "click Choose Level", "wait 0.1");
@@ -70,7 +70,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job04_CharacterEditor()
+	public void CharacterEditor()
 	{
 		Boot();
 		Do("wait 1.5", "click Options", "wait 0.2", "click Character", "click Shirt", "wait 0.1");
@@ -92,7 +92,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job05_GraphicsQuality()
+	public void GraphicsQuality()
 	{
 		Boot();
 		Do("wait 1.5", "click Low Quality");
@@ -107,7 +107,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job06_PlayerLevelInMenu()
+	public void PlayerLevelInMenu()
 	{
 		Boot(false, null, ("LANRATO_PLAYER_LEVEL", 3), ("LANRATO_PLAYER_XP", 150));
 		Do("wait 1.5");
@@ -116,7 +116,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job07_StartingAMatch()
+	public void StartingAMatch()
 	{
 		Boot(false, null, ("LANRATO_PLAYER_LEVEL", 2), ("LANRATO_SELECTED_LEVEL", 1));
 		Do("wait 1.5");
@@ -142,7 +142,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job08_KeyboardFighter()
+	public void KeyboardFighter()
 	{
 		Boot();
 		Do("wait 1.5");
@@ -168,7 +168,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job09_TouchscreenFighter()
+	public void TouchscreenFighter()
 	{
 		Boot(true);
 		Do("wait 1.5");
@@ -194,7 +194,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job10_CpuFighter()
+	public void CpuFighter()
 	{
 		Boot();
 		Do("wait 1.5");
@@ -229,7 +229,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job11_CombatRules()
+	public void CombatRules()
 	{
 		Boot();
 		Do("wait 1.5");
@@ -256,7 +256,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job12_Weapons()
+	public void Weapons()
 	{
 		Boot();
 		Do("wait 1.5", "click Sandbox", "wait 0.1");
@@ -287,7 +287,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job13_ForceZones()
+	public void ForceZones()
 	{
 		Boot();
 		Do("wait 1.5", "click Sandbox", "wait 0.1");
@@ -310,7 +310,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job14_Hud()
+	public void HudInAMatch()
 	{
 		Boot();
 		Do("wait 1.5");
@@ -350,7 +350,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job15_ResultsAndLevelUp()
+	public void ResultsAndLevelUp()
 	{
 		Boot(false, null, ("LANRATO_PLAYER_XP", 99));
 		Do("wait 1.5");
@@ -374,7 +374,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job16_RetryWithAds()
+	public void RetryWithAds()
 	{
 		Boot(false, null, ("LANRATO_PLAYER_LEVEL", 2), ("LANRATO_SELECTED_LEVEL", 1));
 		Do("wait 1.5");
@@ -393,7 +393,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job17_Coop()
+	public void CoopArena()
 	{
 		Boot();
 		Do("wait 1.5");
@@ -413,7 +413,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job18_Versus()
+	public void VersusMatch()
 	{
 		Boot();
 		Do("wait 1.5");
@@ -441,7 +441,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job19_Sandbox()
+	public void SandboxMatch()
 	{
 		Boot();
 		Do("wait 1.5");
@@ -457,7 +457,7 @@ public class Jobs : G
 	}
 
 	[Fact]
-	public void Job20_SpawnpointGizmoColour()
+	public void SpawnpointGizmoColour()
 	{
 		Boot();
 		Spawnpoint s = new GameObject("Spawn").AddComponent<Spawnpoint>();

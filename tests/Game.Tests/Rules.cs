@@ -6,8 +6,8 @@ using Xunit;
 using static CharacterInput.InputType;
 using static MenuRibbon.RibbonState;
 
-/// <summary>The rules the jobs rest on, from the menu (2.5 s in, past the start's health-regain window).</summary>
-public class Rules : G
+/// <summary>The rules that play rests on, from the menu (2.5 s in, past the start's health-regain window).</summary>
+public class Rules : HostTest
 {
 	public Rules()
 	{

@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Boots the host's game afresh per test; fails a test whose run logged a script error.</summary>
-public abstract class G : System.IDisposable
+public abstract class HostTest : System.IDisposable
 {
 	protected StringWriter log = new StringWriter();
 	protected string prefs;
